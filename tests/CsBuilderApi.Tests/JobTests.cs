@@ -28,7 +28,7 @@ namespace CsBuilderApi.Tests
     /// </summary>
     public class JobTests
     {
-        private const string WindowsLogin =
+        internal const string WindowsLogin =
             "Application Name=EntityFramework;Data Source={0};Initial Catalog =db;Integrated Security=True;MultipleActiveResultSets=True";
 
         private const string SqlLogin =
