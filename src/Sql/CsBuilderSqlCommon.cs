@@ -184,9 +184,9 @@ namespace CsBuilderApi.Sql
             set
             {
                 _password = value;
-                // Once both User and Password are empty, integrated security is switched off
-                // through the field, without clearing anything else.
-                if (string.IsNullOrEmpty(Password) && string.IsNullOrEmpty(User))
+                // Once User or Password is set, integrated security is switched off through the
+                // field, without clearing anything else.
+                if (!string.IsNullOrEmpty(Password) || !string.IsNullOrEmpty(User))
                     _integratedSecurity = false;
             }
         }
@@ -207,7 +207,7 @@ namespace CsBuilderApi.Sql
             set
             {
                 _user = value;
-                if (string.IsNullOrEmpty(Password) && string.IsNullOrEmpty(User))
+                if (!string.IsNullOrEmpty(Password) || !string.IsNullOrEmpty(User))
                     _integratedSecurity = false;
             }
         }

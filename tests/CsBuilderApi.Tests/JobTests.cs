@@ -41,6 +41,12 @@ namespace CsBuilderApi.Tests
 
             Assert.Equal(string.Format(WindowsLogin, "srv"), builder.ToString());
             Assert.Equal(string.Format(WindowsLogin, "srv"), builder.CreateConnectionString());
+
+            // An empty Password keeps Windows authentication; a login replaces it.
+            builder.Password = "";
+            Assert.Equal(string.Format(WindowsLogin, "srv"), builder.ToString());
+            builder.User = "sa";
+            Assert.DoesNotContain("Integrated Security", builder.ToString());
         }
 
         [Fact]
