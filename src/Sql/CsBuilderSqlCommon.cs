@@ -174,7 +174,7 @@ namespace CsBuilderApi.Sql
         /// <summary>
         /// For example, 256 is written as "Packet Size=512", and 8000 is omitted.
         /// </summary>
-        [CsBuilderProperty("Packet Size", Min = 512, Max = 2147483647, DefaultNumber = 8000)]
+        [CsBuilderProperty("Packet Size", Min = 512, Max = int.MaxValue, DefaultNumber = 8000)]
         public int? PacketSize { get; set; }
 
         [CsBuilderProperty("Password")]
